@@ -50,8 +50,10 @@ namespace System.Workflow.Activities
         internal EventDrivenActivity BranchFor(Type interfaceType, string eventName)
         {
             return this.Activities.Cast<EventDrivenActivity>().FirstOrDefault(branch =>
-                ((HandleExternalEventActivity)branch.Activities[0]).InterfaceType == interfaceType &&
-                ((HandleExternalEventActivity)branch.Activities[0]).EventName == eventName);
+            {
+                HandleExternalEventActivity handler = (HandleExternalEventActivity)branch.Activities[0];
+                return handler.InterfaceType == interfaceType && handler.EventName == eventName;
+            });
         }
     }
 
@@ -122,18 +124,15 @@ namespace System.Workflow.Activities.Rules
 
         internal bool Evaluate(Activity activity)
         {
-            while (activity.Parent != null)
-            {
-                activity = activity.Parent;
-            }
+            Activity workflow = activity.Root;
             XDocument rules;
-            using (Stream stream = activity.GetType().Assembly.GetManifestResourceStream(activity.GetType().FullName + ".rules"))
+            using (Stream stream = workflow.GetType().Assembly.GetManifestResourceStream(workflow.GetType().FullName + ".rules"))
             {
                 rules = XDocument.Load(stream);
             }
             XElement condition = rules.Descendants(rules.Root.Name.Namespace + "RuleExpressionCondition")
                 .Single(element => (string)element.Attribute("Name") == this.ConditionName);
-            return (bool)Evaluate(Operand(condition, "Expression"), activity);
+            return (bool)Evaluate(Operand(condition, "Expression"), workflow);
         }
 
         private static XElement Operand(XElement expression, string member)

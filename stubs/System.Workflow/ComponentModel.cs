@@ -58,11 +58,7 @@ namespace System.Workflow.ComponentModel
 
         public object GetRuntimeValue(Activity activity)
         {
-            while (activity.Parent != null)
-            {
-                activity = activity.Parent;
-            }
-            Activity target = Find(activity, this.Name);
+            Activity target = Find(activity.Root, this.Name);
             return target.GetType().GetProperty(this.Path).GetValue(target);
         }
 
@@ -105,6 +101,12 @@ namespace System.Workflow.ComponentModel
         public string Name { get; set; }
 
         public CompositeActivity Parent { get; internal set; }
+
+        // The workflow that the activity belongs to.
+        internal Activity Root
+        {
+            get { return this.Parent == null ? this : this.Parent.Root; }
+        }
 
         protected virtual ActivityExecutionStatus Execute(ActivityExecutionContext executionContext)
         {
